@@ -79,7 +79,7 @@ public static class Game
         ui.HowToPlayPanel = Hidden("HowToPlayPanel");
         arrows.Spawn_Time = 2.4f - 0.4f * level;
         arrows.TimeToDestroy = arrows.Spawn_Time;
-        arrows.MinSpawnTime = 0.6f;
+        arrows.MinSpawnTime = 0.5f;
         arrows.TTITSOAD = 1;
         arrows.TimeToSpeedUp = 5;
         arrows.CurrSpeedUp = 0.1f * level;
