@@ -120,8 +120,8 @@ public static class Game
     // a locked level button does nothing
     static int Click(string word, string next)
     {
-        var script = Player.Objects.SelectMany(o => o.components)
-            .FirstOrDefault(c => c.GetType().Assembly == typeof(Arrows).Assembly && c.GetType().GetMethod(word, Own) != null);
+        var script = Player.Components.FirstOrDefault(
+            c => c.GetType().Assembly == typeof(Arrows).Assembly && c.GetType().GetMethod(word, Own) != null);
         if (script == null) return 0;
         var method = script.GetType().GetMethod(word, Own);
         var args = new object[method.GetParameters().Length];
@@ -146,7 +146,7 @@ public static class Game
         if (arrows != null)
         {
             status += $" | SpO2 {arrows.SpO2_Level.value} | bot {Player.Find<BotController>().Left_Time:0.0} | triggers:"
-                + Names(Player.Objects.SelectMany(o => o.components).OfType<Animator>().SelectMany(a => a.triggers.Select(t => a.gameObject.name + "." + t)));
+                + Names(Player.Components.OfType<Animator>().SelectMany(a => a.triggers.Select(t => a.gameObject.name + "." + t)));
         }
         var menu = Player.Find<LevelManager>();
         if (menu != null) status += " | open:" + Names(menu.buttons.Where(b => b.interactable).Select(b => b.gameObject.name));

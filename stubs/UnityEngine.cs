@@ -111,10 +111,8 @@ namespace UnityEngine
             next = 0;
         }
 
-        public static T Find<T>() where T : Component
-        {
-            return Objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
-        }
+        public static IEnumerable<Component> Components { get { return Objects.SelectMany(o => o.components); } }
+        public static T Find<T>() where T : Component { return Components.OfType<T>().FirstOrDefault(); }
 
         public static void Frame(params KeyCode[] keys)
         {
@@ -127,7 +125,7 @@ namespace UnityEngine
             }
             next = -1;
             Input.keys = keys;
-            var all = Objects.SelectMany(o => o.components).ToList();
+            var all = Components.ToList();
             foreach (var a in all.OfType<Animator>()) a.triggers.Clear();
             var scripts = all.OfType<MonoBehaviour>().ToList();
             foreach (var s in scripts.Where(s => !s.started))
