@@ -120,10 +120,9 @@ public static class Game
     // a locked level button does nothing
     static int Click(string word, string next)
     {
-        var script = Player.Components.FirstOrDefault(
-            c => c.GetType().Assembly == typeof(Arrows).Assembly && c.GetType().GetMethod(word, Own) != null);
-        if (script == null) return 0;
-        var method = script.GetType().GetMethod(word, Own);
+        var (script, method) = Player.Components.Where(c => c.GetType().Assembly == typeof(Arrows).Assembly)
+            .Select(c => (c, c.GetType().GetMethod(word, Own))).FirstOrDefault(s => s.Item2 != null);
+        if (method == null) return 0;
         var args = new object[method.GetParameters().Length];
         if (args.Length == 1)
         {
