@@ -93,7 +93,10 @@ namespace UnityEngine
     // What Unity's player does: builds scenes, runs frames, hands keys to Input
     public static class Player
     {
-        public const float Step = 0.1f; // seconds a frame
+        public const float FrameStep = 0.1f;
+        public static float Step = FrameStep; // seconds a frame
+        public const float FixedStep = 0.02f; // seconds a FixedUpdate
+        static float fixedTime; // scaled time not yet run by FixedUpdate
         public static List<GameObject> Objects = new List<GameObject>();
         public static bool Running;
         internal static List<(string name, Action build)> Scenes = new List<(string, Action)>();
@@ -102,9 +105,11 @@ namespace UnityEngine
 
         public static void Register(string name, Action build) { Scenes.Add((name, build)); }
 
-        // start afresh: no saved prefs, timeScale 1, scene 0 at the next frame
+        // start afresh: no saved prefs, timeScale 1, frames of 0.1 s, scene 0 at the next frame
         public static void Reset()
         {
+            Step = FrameStep;
+            fixedTime = 0;
             PlayerPrefs.values.Clear();
             Time.timeScale = 1;
             Running = true;
@@ -133,7 +138,9 @@ namespace UnityEngine
                 s.started = true;
                 Call(s, "Start");
             }
-            if (Time.timeScale != 0) foreach (var s in scripts) Call(s, "FixedUpdate");
+            // FixedUpdate as often as its step fits the frame's scaled time: none, once or more
+            for (fixedTime += Time.deltaTime; fixedTime >= FixedStep; fixedTime -= FixedStep)
+                foreach (var s in scripts) Call(s, "FixedUpdate");
             foreach (var s in scripts) Call(s, "Update");
             Input.keys = new KeyCode[0];
         }

@@ -74,6 +74,15 @@ public class GameTests
             Assert.Equal(spo2 - Level.damage, Level.SpO2);
             Assert.Contains("Damage", Triggers("Player"));
         }
+        Player.Step = Player.FixedStep / 2; // frames quicker than FixedUpdate: no press is lost
+        for (int i = 0; i < 2; i++)
+        {
+            Level.SpO2 = 50;
+            Level.Arrow[0].SetActive(true);
+            Game.Play("UpArrow");
+            Assert.False(Level.Arrow[0].activeSelf);
+            Assert.Equal(50 + Level.threatment, Level.SpO2);
+        }
     }
 
     [Fact]
@@ -109,8 +118,12 @@ public class GameTests
         Game.Play("Restart");
         Assert.Same(level, Level);
         Until(() => Level.LoosePanel.activeSelf);
-        Game.Play("30");
+        Until(() => Player.Find<BotController>().WinTime, true); // any arrow shown after the loss is pressed
+        Game.Play("");
         Assert.Null(Shown);
+        Assert.True(Level.LoosePanel.activeSelf);
+        Assert.False(Level.WinPanel.activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("levels"));
         Assert.Contains("PlayerLoose", Triggers("Player"));
         Assert.Contains("BotWin", Triggers("Bot"));
         Game.Play("Restart");
@@ -127,6 +140,7 @@ public class GameTests
     {
         Game.Play("EasyLevel");
         Until(() => Level.WinPanel.activeSelf, true);
+        for (int i = 0; i < 40; i++, Game.Play("")) Assert.Null(Shown); // no arrow comes after the win
         Assert.Contains("PlayerWin", Triggers("Player"));
         Assert.Contains("BotLoose", Triggers("Bot"));
         Game.Play("MainMenu");

@@ -42,6 +42,7 @@ public class Arrows : MonoBehaviour
     }
     public void Update()
     {
+        if(Time.timeScale > 0) PressingArrows(); //key presses last a frame: read them each frame, not while paused
         Debug.Log(Spawn_Time);
         TimeToDestroy = Spawn_Time;
         if(Spawn_Time <= MinSpawnTime){ 
@@ -80,6 +81,7 @@ public class Arrows : MonoBehaviour
         { 
             LoosePanel.SetActive(true);
             Spawn_Time = 1e13f;
+            Left_Time = Spawn_Time; //no arrow still to come
             anim.SetTrigger("Exhalation");
             anim.SetTrigger("PlayerLoose");
             DestroyingArrows();
@@ -92,10 +94,11 @@ public class Arrows : MonoBehaviour
         }
         
         //winevent
-        if(cs.WinTime == true)
+        if(cs.WinTime == true && YouLoose == 0)
         {
             WinPanel.SetActive(true);
             Spawn_Time = 1e13f;
+            Left_Time = Spawn_Time; //no arrow still to come
             anim.SetTrigger("Exhalation");
             anim.SetTrigger("PlayerWin");
             DestroyingArrows();
@@ -137,7 +140,7 @@ public class Arrows : MonoBehaviour
             Spawn_Time -= SpeedUp;
         }
     }
-    public void FixedUpdate()
+    public void PressingArrows()
     {
         UpArrow();
         DownArrow();
