@@ -37,8 +37,7 @@ public class Arrows : MonoBehaviour
         YouWin = 0;
         YouLoose = 0;
 
-        int i = Random.Range(0, Bg.Length); 
-        Bg[i].SetActive(true);
+        Bg[Random.Range(0, Bg.Length)].SetActive(true);
     }
     public void Update()
     {
@@ -119,8 +118,7 @@ public class Arrows : MonoBehaviour
             if(Left_Time <= 0)
             {
                 Left_Time = Spawn_Time;
-                int m = Random.Range(0, Arrow.Length);
-                Arrow[m].SetActive(true);
+                Arrow[Random.Range(0, Arrow.Length)].SetActive(true);
             }
         }
         else if(IsDestroyed == 1) //after destroing spawn with TTITSOAD time
