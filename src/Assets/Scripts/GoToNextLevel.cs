@@ -5,17 +5,17 @@ using UnityEngine.UI;
 public class GoToNextLevel : MonoBehaviour
 {
     public Arrows cs;
-    public int UnlockLevel;
+    public int Unlocked; //1 once the next level is unlocked
     public void Start()
     {
-        UnlockLevel = 0;
+        Unlocked = 0;
     }
     public void Update() 
     {
-        if(cs.YouWin == 1 && UnlockLevel == 0)
+        if(cs.YouWin == 1 && Unlocked == 0)
         {
             UnLockLevel();
-            UnlockLevel = 1;
+            Unlocked = 1;
         }
     }
     public void UnLockLevel()
