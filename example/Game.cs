@@ -121,7 +121,7 @@ public static class Game
     static int Click(string word, string next)
     {
         var (script, method) = Player.Components.Where(c => c.GetType().Assembly == typeof(Arrows).Assembly)
-            .Select(c => (c, c.GetType().GetMethod(word, Own))).FirstOrDefault(s => s.Item2 != null);
+            .Select(c => (c, method: c.GetType().GetMethod(word, Own))).FirstOrDefault(s => s.method != null);
         if (method == null) return 0;
         var args = new object[method.GetParameters().Length];
         if (args.Length == 1)
